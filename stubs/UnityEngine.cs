@@ -93,14 +93,7 @@ namespace UnityEngine
         internal static void Call(object target, string method, params object[] args)
         {
             MethodInfo info = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            try
-            {
-                info?.Invoke(target, info.GetParameters().Length == 0 ? null : args);
-            }
-            catch (TargetInvocationException e)
-            {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Throw(e.InnerException);
-            }
+            info?.Invoke(target, info.GetParameters().Length == 0 ? null : args);
         }
     }
 
@@ -336,14 +329,13 @@ namespace UnityEngine
 
     public struct Vector4
     {
-        public float x, y, z, w;
+        public float x, y, z;
 
         public Vector4(float x, float y, float z)
         {
             this.x = x;
             this.y = y;
             this.z = z;
-            w = 0;
         }
 
         public static implicit operator Vector3(Vector4 v) => new Vector3(v.x, v.y, v.z);
