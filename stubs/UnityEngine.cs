@@ -101,10 +101,7 @@ namespace UnityEngine
     {
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
-            GameObject copy = original.Copy(null);
-            copy.transform.position = position;
-            copy.transform.rotation = rotation;
-            return copy;
+            return original.Copy(null, position, rotation);
         }
 
         // Takes effect at the end of the frame.
@@ -184,13 +181,14 @@ namespace UnityEngine
         }
 
         // Copies this object, its children and its components' public field values into the scene.
-        internal GameObject Copy(Transform parent)
+        // Placed before its Awake runs, as in Unity.
+        internal GameObject Copy(Transform parent, Vector3 localPosition, Quaternion rotation)
         {
             GameObject copy = new GameObject(name + "(Clone)") { tag = tag, activeSelf = activeSelf };
             copy.transform.parent = parent;
-            copy.transform.localPosition = transform.localPosition;
+            copy.transform.localPosition = localPosition;
             copy.transform.localScale = transform.localScale;
-            copy.transform.rotation = transform.rotation;
+            copy.transform.rotation = rotation;
             foreach (Component component in components)
             {
                 Component clone = (Component)Activator.CreateInstance(component.GetType());
@@ -199,7 +197,7 @@ namespace UnityEngine
                 copy.Attach(clone);
             }
             foreach (Transform child in transform.children)
-                child.gameObject.Copy(copy.transform);
+                child.gameObject.Copy(copy.transform, child.localPosition, child.rotation);
             Engine.Awaken(copy);
             return copy;
         }
