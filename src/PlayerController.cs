@@ -54,9 +54,8 @@ public class PlayerController : MonoBehaviour
             if(!reverseInput){
                 if(Input.GetKey("space") == true || Input.touchCount>0){      //touch or hold space for moving right
                     gameObject.transform.position = new Vector2(gameObject.transform.position.x+moveSpeed, gameObject.transform.position.y);
-                    // The Vector4 becomes a Vector3 here. The x sign flips which way the sprite
-                    // faces, and y 3 keeps the sprite's height.
-                    gameObject.transform.localScale = new Vector4(1,3,1);       //move sprite, look right
+                    // The x sign flips which way the sprite faces, and y 3 keeps the sprite's height.
+                    gameObject.transform.localScale = new Vector3(1,3,1);       //move sprite, look right
                     
                     // Only moving right (out to sea) sets isMoving. Walking back left does not, so
                     // the idle timer starts once per trip.
@@ -71,7 +70,7 @@ public class PlayerController : MonoBehaviour
                 }else if(gameObject.transform.position.x >= minX){  //release space or touch, automatically moving player to left
                     
                     gameObject.transform.position = new Vector2(gameObject.transform.position.x-moveSpeed, gameObject.transform.position.y);
-                    gameObject.transform.localScale = new Vector4(-1,3,1);      //look left
+                    gameObject.transform.localScale = new Vector3(-1,3,1);      //look left
                     if(!audio.isPlaying){
                             audio.clip = runningSound;
                             audio.Play();
@@ -114,7 +113,7 @@ public class PlayerController : MonoBehaviour
                     // minX.
                     if(gameObject.transform.position.x >= minX){
                         gameObject.transform.position = new Vector2(gameObject.transform.position.x-moveSpeed, gameObject.transform.position.y);
-                        gameObject.transform.localScale = new Vector4(-1,3,1);       //move sprite, look left
+                        gameObject.transform.localScale = new Vector3(-1,3,1);       //move sprite, look left
                         if(!audio.isPlaying){
                             audio.clip = runningSound;
                             audio.Play();
@@ -145,7 +144,7 @@ public class PlayerController : MonoBehaviour
                 }else{     //release space or touch, automatically moving player to right
                     
                     gameObject.transform.position = new Vector2(gameObject.transform.position.x+moveSpeed, gameObject.transform.position.y);
-                    gameObject.transform.localScale = new Vector4(1,3,1);      //look right
+                    gameObject.transform.localScale = new Vector3(1,3,1);      //look right
 
                     isMoving = true;
 
@@ -180,7 +179,7 @@ public class PlayerController : MonoBehaviour
             if(col.gameObject.tag == "coconut"){
                 gameOver = true;
                 // Faces right on a coconut hit. Drowning faces left.
-                gameObject.transform.localScale = new Vector4(1,3,1);
+                gameObject.transform.localScale = new Vector3(1,3,1);
                 audio.Stop();
 
                 //releasing floating object, add new rigidbody and drawn floating item
@@ -207,7 +206,7 @@ public class PlayerController : MonoBehaviour
                 // while inside the trigger.
                 if(gameObject.transform.position.y - col.gameObject.transform.position.y < drunkTreshold){
                     gameOver = true;
-                    gameObject.transform.localScale = new Vector4(-1,3,1);
+                    gameObject.transform.localScale = new Vector3(-1,3,1);
                     audio.Stop();
 
                     //releasing floating object, add new rigidbody and drawn floating item

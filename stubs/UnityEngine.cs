@@ -325,20 +325,6 @@ namespace UnityEngine
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
     }
 
-    public struct Vector4
-    {
-        public float x, y, z;
-
-        public Vector4(float x, float y, float z)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-        }
-
-        public static implicit operator Vector3(Vector4 v) => new Vector3(v.x, v.y, v.z);
-    }
-
     // Holds Euler angles only: enough to show a tilt.
     public struct Quaternion
     {
