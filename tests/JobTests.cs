@@ -1,4 +1,4 @@
-// One test a job (J1 to J18) with the rules it rests on, through the scenes the example builds.
+// One test a job with the rules it rests on, through the scenes the example builds.
 // The stand-in's state is static, so the tests run one at a time.
 using System.IO;
 using System.Linq;
